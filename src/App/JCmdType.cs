@@ -1,25 +1,7 @@
 using PDFCore.Entity;
-using Aspose.Page;
-using Aspose.Pdf;
-using Aspose.Slides;
-using Aspose.Words;
-using Aspose.Cells;
-using Aspose.Imaging;
-using Aspose.Imaging.FileFormats.Jpeg;
-using Aspose.Imaging.ImageOptions;
-using Aspose.Imaging.FileFormats.Png;
-using Aspose.Imaging.FileFormats.Tiff;
-using Aspose.Imaging.FileFormats.Gif;
-using Aspose.CAD;
-using Aspose.CAD.ImageOptions;
-using Aspose.CAD.FileFormats.Cad;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Encoding = Aspose.Pdf.Encoding;
-using Rectangle = Aspose.Pdf.Rectangle;
-using Aspose.Pdf.Exceptions;
-using Aspose.Words.Tables;
 using System.Text;
 
 namespace PDFCore.App

@@ -13,7 +13,9 @@ namespace PDFCore.Entity
     {
         Success,     //成功
         Fail,        //失败
-        Abort        //放弃
+        Abort,       //放弃
+        True,
+        False
     }
 
     /// <summary>

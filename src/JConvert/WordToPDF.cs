@@ -4,9 +4,6 @@ using PDFCore.Entity;
 using Aspose.Pdf;
 using Aspose.Words;
 using System.IO;
-using Aspose.Words.Rendering;
-using Aspose.Pdf.Devices;
-using Aspose.Pdf.Rendering;
 
 namespace PDFCore.JConvert
 {

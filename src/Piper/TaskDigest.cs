@@ -1,0 +1,10 @@
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace Piper
+{
+    public partial class TaskDigest
+    {
+        public void Process(JObject jReq) => throw new NotImplementedException();
+    }
+}

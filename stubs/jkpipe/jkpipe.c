@@ -1,0 +1,1 @@
+int ConnectChannel(char* name, int clientID) { return 0; }
