@@ -220,7 +220,7 @@ namespace PDFCore.JConvert
 					return 0;
 			}
 		}
-		private static void Compress(Aspose.Pdf.Document doc, bool compressImage, int imageQuality)
+		internal static void Compress(Aspose.Pdf.Document doc, bool compressImage, int imageQuality)
 		{
 			OptimizationOptions oo = new OptimizationOptions();
 			oo.ImageCompressionOptions.CompressImages = compressImage;  //是否压缩图片

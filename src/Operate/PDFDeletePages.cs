@@ -1,5 +1,7 @@
 using System;
 using PDFCore.Entity;
+using PDFCore.App;
+using Aspose.Pdf;
 
 namespace PDFCore.Operate
 {
@@ -10,6 +12,33 @@ namespace PDFCore.Operate
         {
         }
 
-        public MethodResult Process(PDFDeletePagesTaskInput input, out string errorInfo) => throw new NotImplementedException();
+        /// <summary>
+        /// The listed 1-based pages are deleted in one call, so every number refers to the source
+        /// document's pages.
+        /// </summary>
+        public MethodResult Process(PDFDeletePagesTaskInput input, out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            try
+            {
+                using (Document document = PDFUtil.GetPDFDocument(input.SourcePath, input.Password))
+                {
+                    foreach (int page in input.DeletePages)
+                    {
+                        if (!SetProgress(page))
+                            return MethodResult.Abort;
+                    }
+                    document.Pages.Delete(input.DeletePages.ToArray());
+                    document.Save(input.DestPath);
+                }
+                return MethodResult.Success;
+            }
+            catch (Exception e)
+            {
+                errorInfo = e.Message;
+                JLog.WriteLog(e.ToString());
+                return MethodResult.Fail;
+            }
+        }
     }
 }
