@@ -40,18 +40,26 @@ namespace PDFCore.Tests
             using (var host = Process.Start(psi))
             using (var liner = new PiperLiner(name, 7))
             {
-                // The host may not be listening yet.
-                for (int i = 0; i < 100 && !liner.Init(); i++)
-                    Thread.Sleep(100);
-                string request;
-                while (liner.RequestTask(out request))
+                try
                 {
-                    JObject jReq = JObject.Parse(request);
-                    new TaskDigest(jReq.Value<int>("task_id"), liner).Process(jReq);
+                    // The host may not be listening yet.
+                    for (int i = 0; i < 100 && !liner.Init(); i++)
+                        Thread.Sleep(100);
+                    string request;
+                    while (liner.RequestTask(out request))
+                    {
+                        JObject jReq = JObject.Parse(request);
+                        new TaskDigest(jReq.Value<int>("task_id"), liner).Process(jReq);
+                    }
+                    // The host exits after the last notify.
+                    host.WaitForExit(30000);
                 }
-                // The host exits after the last notify; one still waiting for a worker is killed.
-                if (!host.WaitForExit(30000))
-                    host.Kill();
+                finally
+                {
+                    // A host still waiting for a worker is ended.
+                    if (!host.HasExited)
+                        host.Kill();
+                }
                 lines = host.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
 
