@@ -485,7 +485,7 @@ namespace PDFCore
                 {
                     // The permissions are read from the opened document so encryption does not
                     // change what the reader may do.
-                    pdfDocument.Encrypt(sourceFile, newPwd, (Aspose.Pdf.Permissions)pdfDocument.Permissions, Aspose.Pdf.CryptoAlgorithm.AESx128);
+                    pdfDocument.Encrypt(newPwd, newPwd, (Aspose.Pdf.Permissions)pdfDocument.Permissions, Aspose.Pdf.CryptoAlgorithm.AESx128);
                     pdfDocument.Save(destPath);
                 }
             }
