@@ -1,8 +1,13 @@
 using System;
 using PDFCore.Entity;
+using PDFCore.App;
+using Aspose.Words;
 
 namespace PDFCore.Operate
 {
+    /// <summary>
+    /// word操作类
+    /// </summary>
     public class WordOperator : OperateBase
     {
         public WordOperator(ConvertProgress callBack, int sourcePtr)
@@ -10,8 +15,81 @@ namespace PDFCore.Operate
         {
         }
 
-        public override MethodResult Merge(MergeTaskInput input, out string errorInfo) => throw new NotImplementedException();
+        /// <summary>
+        /// Joins the listed files in order, each opened with its own password. A file's 1-based
+        /// page list picks its pages; an empty or missing list takes them all.
+        /// </summary>
+        public override MethodResult Merge(MergeTaskInput input, out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            try
+            {
+                Document destDoc = null;
+                foreach (var item in input.SourceFileList)
+                {
+                    Document doc = PDFUtil.GetWordDocument(item.FilePath, item.Password);
+                    int[] pages = item.Pages;
+                    if (pages == null || pages.Length == 0)
+                    {
+                        pages = new int[doc.PageCount];
+                        for (int i = 0; i < pages.Length; i++)
+                            pages[i] = i + 1;
+                    }
+                    foreach (int page in pages)
+                    {
+                        destDoc = Append(destDoc, doc.ExtractPages(page - 1, 1));
+                        if (!SetProgress(page))
+                            return MethodResult.Abort;
+                    }
+                }
+                // Cancelling returns before this line, so a partial document is never saved.
+                destDoc.Save(input.DestPath);
+                return MethodResult.Success;
+            }
+            catch (Exception e)
+            {
+                errorInfo = e.Message;
+                JLog.WriteLog(e.ToString());
+                return MethodResult.Fail;
+            }
+        }
 
-        public override MethodResult Extract(ExtractTaskInput input, out string errorInfo) => throw new NotImplementedException();
+        /// <summary>
+        /// Copies the listed 1-based pages of the source, in the order given, into DestPath.
+        /// </summary>
+        public override MethodResult Extract(ExtractTaskInput input, out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            try
+            {
+                Document doc = PDFUtil.GetWordDocument(input.SourcePath, input.Password);
+                Document destDoc = null;
+                foreach (int page in input.ExtractPages)
+                {
+                    destDoc = Append(destDoc, doc.ExtractPages(page - 1, 1));
+                    if (!SetProgress(page))
+                        return MethodResult.Abort;
+                }
+                destDoc.Save(input.DestPath);
+                return MethodResult.Success;
+            }
+            catch (Exception e)
+            {
+                errorInfo = e.Message;
+                JLog.WriteLog(e.ToString());
+                return MethodResult.Fail;
+            }
+        }
+
+        /// <summary>
+        /// The first page becomes the document; later pages are appended keeping their formatting.
+        /// </summary>
+        private Document Append(Document destDoc, Document page)
+        {
+            if (destDoc == null)
+                return page;
+            destDoc.AppendDocument(page, ImportFormatMode.KeepSourceFormatting);
+            return destDoc;
+        }
     }
 }

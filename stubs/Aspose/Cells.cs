@@ -4,6 +4,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
 
 namespace Aspose.Cells
 {
@@ -16,40 +20,140 @@ namespace Aspose.Cells
         public string Password { get; set; }
     }
 
+    /// <summary>The sheet's NPOI print setup.</summary>
     public class PageSetup
     {
-        public int FitToPagesTall { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public int FitToPagesWide { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public bool CenterHorizontally { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public PageOrientationType Orientation { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        readonly ISheet sheet;
+
+        internal PageSetup(ISheet sheet) { this.sheet = sheet; }
+
+        public int FitToPagesTall
+        {
+            get => sheet.PrintSetup.FitHeight;
+            set { sheet.FitToPage = true; sheet.PrintSetup.FitHeight = (short)value; }
+        }
+
+        public int FitToPagesWide
+        {
+            get => sheet.PrintSetup.FitWidth;
+            set { sheet.FitToPage = true; sheet.PrintSetup.FitWidth = (short)value; }
+        }
+
+        public bool CenterHorizontally { get => sheet.HorizontallyCenter; set => sheet.HorizontallyCenter = value; }
+
+        public PageOrientationType Orientation
+        {
+            get => sheet.PrintSetup.Landscape ? PageOrientationType.Landscape : PageOrientationType.Portrait;
+            set => sheet.PrintSetup.Landscape = value == PageOrientationType.Landscape;
+        }
     }
 
     public class Worksheet
     {
-        public string Name => throw new NotImplementedException();
-        public PageSetup PageSetup => throw new NotImplementedException();
-        public void Copy(Worksheet source) => throw new NotImplementedException();
+        internal readonly ISheet Sheet;
+
+        internal Worksheet(ISheet sheet) { Sheet = sheet; }
+
+        public string Name => Sheet.SheetName;
+        public PageSetup PageSetup => new PageSetup(Sheet);
+
+        /// <summary>Copies source's cell values and types and its column widths; source may be in
+        /// another workbook, of the other format.</summary>
+        public void Copy(Worksheet source) => CopySheet(source.Sheet, Sheet);
+
+        internal static void CopySheet(ISheet from, ISheet to)
+        {
+            int columns = 0;
+            foreach (IRow row in from)
+            {
+                var newRow = to.CreateRow(row.RowNum);
+                foreach (ICell cell in row)
+                {
+                    var copy = newRow.CreateCell(cell.ColumnIndex);
+                    switch (cell.CellType)
+                    {
+                        case CellType.Numeric: copy.SetCellValue(cell.NumericCellValue); break;
+                        case CellType.String: copy.SetCellValue(cell.StringCellValue); break;
+                        case CellType.Boolean: copy.SetCellValue(cell.BooleanCellValue); break;
+                        case CellType.Formula: copy.SetCellFormula(cell.CellFormula); break;
+                        case CellType.Error: copy.SetCellErrorValue(cell.ErrorCellValue); break;
+                    }
+                }
+                columns = Math.Max(columns, row.LastCellNum);
+            }
+            for (int i = 0; i < columns; i++)
+                to.SetColumnWidth(i, from.GetColumnWidth(i));
+        }
     }
 
     public class WorksheetCollection : IEnumerable<Worksheet>
     {
-        public int Count => throw new NotImplementedException();
-        public Worksheet this[int index] => throw new NotImplementedException();
-        public Worksheet Add(string sheetName) => throw new NotImplementedException();
-        public Worksheet Insert(int index, SheetType type, string sheetName) => throw new NotImplementedException();
-        public IEnumerator<Worksheet> GetEnumerator() => throw new NotImplementedException();
+        readonly IWorkbook book;
+
+        internal WorksheetCollection(IWorkbook book) { this.book = book; }
+
+        public int Count => book.NumberOfSheets;
+        public Worksheet this[int index] => new Worksheet(book.GetSheetAt(index));
+        public Worksheet Add(string sheetName) => new Worksheet(book.CreateSheet(sheetName));
+
+        public Worksheet Insert(int index, SheetType type, string sheetName)
+        {
+            book.CreateSheet(sheetName);
+            book.SetSheetOrder(sheetName, index);
+            return this[index];
+        }
+
+        public IEnumerator<Worksheet> GetEnumerator() => Enumerable.Range(0, Count).Select(i => this[i]).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Workbook : IDisposable
     {
-        public Workbook() => throw new NotImplementedException();
+        readonly IWorkbook book;
+
+        /// <summary>Holds no sheets.</summary>
+        public Workbook() { book = new XSSFWorkbook(); }
         public Workbook(string file) : this(file, new LoadOptions()) { }
-        public Workbook(string file, LoadOptions loadOptions) => throw new NotImplementedException();
-        public WorksheetCollection Worksheets => throw new NotImplementedException();
-        public void Save(string fileName) => throw new NotImplementedException();
-        public void Save(Stream stream, SaveFormat saveFormat) => throw new NotImplementedException();
-        public void Dispose() => throw new NotImplementedException();
+
+        /// <summary>
+        /// xls or xlsx; a wrong or missing password of an encrypted file throws. NPOI's password
+        /// overload reads an xls container lazily and cannot save it, so only encrypted files take it.
+        /// </summary>
+        public Workbook(string file, LoadOptions loadOptions)
+        {
+            var stream = new MemoryStream(File.ReadAllBytes(file));
+            book = OfficeFile.IsEncrypted(file) ? WorkbookFactory.Create(stream, loadOptions.Password, false) : WorkbookFactory.Create(stream);
+        }
+
+        public WorksheetCollection Worksheets => new WorksheetCollection(book);
+
+        /// <summary>In the format of the extension, .xls or else .xlsx, copying the sheets into a
+        /// new workbook when the workbook's own format differs.</summary>
+        public void Save(string fileName)
+        {
+            bool xls = Path.GetExtension(fileName).ToLower() == ".xls";
+            IWorkbook output = book;
+            if (book is HSSFWorkbook != xls)
+            {
+                output = xls ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+                foreach (var sheet in Worksheets)
+                    Worksheet.CopySheet(sheet.Sheet, output.CreateSheet(sheet.Name));
+            }
+            using (var stream = File.Create(fileName))
+                output.Write(stream);
+        }
+
+        /// <summary>Renders a saved copy with LibreOffice.</summary>
+        public void Save(Stream stream, SaveFormat saveFormat)
+        {
+            string dir = Tools.WorkDir(), file = Path.Combine(dir, book is HSSFWorkbook ? "book.xls" : "book.xlsx");
+            Save(file);
+            byte[] pdf = File.ReadAllBytes(Tools.Soffice(file, "pdf", dir));
+            Directory.Delete(dir, true);
+            stream.Write(pdf, 0, pdf.Length);
+        }
+
+        public void Dispose() => book.Close();
     }
 
     public class FileFormatInfo
@@ -59,6 +163,6 @@ namespace Aspose.Cells
 
     public static class FileFormatUtil
     {
-        public static FileFormatInfo DetectFileFormat(string fileName) => throw new NotImplementedException();
+        public static FileFormatInfo DetectFileFormat(string fileName) => new FileFormatInfo { IsEncrypted = OfficeFile.IsEncrypted(fileName) };
     }
 }

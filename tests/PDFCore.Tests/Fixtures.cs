@@ -20,6 +20,18 @@ namespace PDFCore.Tests
             return dir;
         }
 
+        /// <summary>A committed input, tests/PDFCore.Tests/data/name, found above the test assembly's folder.</summary>
+        public static string Data(string name)
+        {
+            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string path = Path.Combine(dir.FullName, "tests", "PDFCore.Tests", "data", name);
+                if (File.Exists(path))
+                    return path;
+            }
+            throw new FileNotFoundException("No test input " + name);
+        }
+
         /// <summary>A picture with a coloured band, so its pixels are not all alike.</summary>
         public static string Picture(string path, int width, int height, ImageFormat format)
         {
