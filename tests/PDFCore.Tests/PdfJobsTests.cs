@@ -166,13 +166,13 @@ namespace PDFCore.Tests
                 var page = pdf.GetPage(1);
                 Assert.Equal(842, page.Width, 0);
                 Assert.Equal(595, page.Height, 0);
-                var box = page.GetImages().Single().Bounds;
+                var box = page.GetImages().Single().BoundingBox;
                 Assert.Equal(30, box.Left, 0);
                 Assert.Equal(782, box.Width, 0);
                 Assert.Equal(391, box.Height, 0);
                 Assert.Equal(297.5, box.Centroid.Y, 0);
                 // The tall image fills the height between the margins, centred horizontally.
-                box = pdf.GetPage(2).GetImages().Single().Bounds;
+                box = pdf.GetPage(2).GetImages().Single().BoundingBox;
                 Assert.Equal(535, box.Height, 0);
                 Assert.Equal(421, box.Centroid.X, 0);
             }
@@ -183,7 +183,7 @@ namespace PDFCore.Tests
             {
                 var page = pdf.GetPage(1);
                 Assert.Equal(new[] { 90.0, 60.0 }, new[] { page.Width, page.Height });
-                Assert.Equal(90, page.GetImages().Single().Bounds.Width, 0);
+                Assert.Equal(90, page.GetImages().Single().BoundingBox.Width, 0);
             }
         }
 
@@ -204,7 +204,7 @@ namespace PDFCore.Tests
                 Assert.Empty(pdf.GetPage(2).GetImages());
                 Assert.Contains("Charlie", pdf.GetPage(3).Text);
                 // 100 x 50 at (100, 200), turned a quarter about its centre (150, 225).
-                var box = pdf.GetPage(1).GetImages().Single().Bounds;
+                var box = pdf.GetPage(1).GetImages().Single().BoundingBox;
                 Assert.Equal(150, box.Centroid.X, 0);
                 Assert.Equal(225, box.Centroid.Y, 0);
                 Assert.Equal(100, System.Math.Max(box.Width, box.Height), 0);
