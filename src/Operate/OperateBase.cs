@@ -1,3 +1,4 @@
+using System.Linq;
 using PDFCore.Entity;
 
 namespace PDFCore.Operate
@@ -18,6 +19,14 @@ namespace PDFCore.Operate
         public OperateBase(ConvertProgress callBack, int sourcePtr) 
             : base(callBack, sourcePtr) 
         {
+        }
+
+        /// <summary>
+        /// A merged file's 1-based page list; an empty or missing list takes all pageCount pages.
+        /// </summary>
+        protected static int[] PagesOrAll(int[] pages, int pageCount)
+        {
+            return pages != null && pages.Length > 0 ? pages : Enumerable.Range(1, pageCount).ToArray();
         }
     }
 }

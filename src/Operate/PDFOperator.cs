@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using PDFCore.Entity;
 using PDFCore.App;
 using Aspose.Pdf;
@@ -31,9 +30,7 @@ namespace PDFCore.Operate
                     {
                         using (Document document = PDFUtil.GetPDFDocument(file.FilePath, file.Password))
                         {
-                            int[] pages = file.Pages != null && file.Pages.Length > 0
-                                ? file.Pages : Enumerable.Range(1, document.Pages.Count).ToArray();
-                            if (!CopyPages(document, pages, destDoc))
+                            if (!CopyPages(document, PagesOrAll(file.Pages, document.Pages.Count), destDoc))
                                 return MethodResult.Abort;
                         }
                     }

@@ -29,19 +29,8 @@ namespace PDFCore.Operate
                 foreach (var item in input.SourceFileList)
                 {
                     Presentation ppt = PDFUtil.GetPresentation(item.FilePath, item.Password);
-                    int[] pages = item.Pages;
-                    if (pages == null || pages.Length == 0)
-                    {
-                        pages = new int[ppt.Slides.Count];
-                        for (int i = 0; i < pages.Length; i++)
-                            pages[i] = i + 1;
-                    }
-                    foreach (int page in pages)
-                    {
-                        destPpt.Slides.AddClone(ppt.Slides[page - 1]);
-                        if (!SetProgress(page))
-                            return MethodResult.Abort;
-                    }
+                    if (!CopySlides(ppt, PagesOrAll(item.Pages, ppt.Slides.Count), destPpt))
+                        return MethodResult.Abort;
                 }
                 Save(destPpt, input.DestPath);
                 return MethodResult.Success;
@@ -64,12 +53,8 @@ namespace PDFCore.Operate
             {
                 Presentation ppt = PDFUtil.GetPresentation(input.SourcePath, input.Password);
                 Presentation destPpt = new Presentation();
-                foreach (int page in input.ExtractPages)
-                {
-                    destPpt.Slides.AddClone(ppt.Slides[page - 1]);
-                    if (!SetProgress(page))
-                        return MethodResult.Abort;
-                }
+                if (!CopySlides(ppt, input.ExtractPages, destPpt))
+                    return MethodResult.Abort;
                 Save(destPpt, input.DestPath);
                 return MethodResult.Success;
             }
@@ -79,6 +64,20 @@ namespace PDFCore.Operate
                 JLog.WriteLog(e.ToString());
                 return MethodResult.Fail;
             }
+        }
+
+        /// <summary>
+        /// Progress reports each source slide number; false means the caller cancelled.
+        /// </summary>
+        private bool CopySlides(Presentation ppt, int[] pages, Presentation destPpt)
+        {
+            foreach (int page in pages)
+            {
+                destPpt.Slides.AddClone(ppt.Slides[page - 1]);
+                if (!SetProgress(page))
+                    return false;
+            }
+            return true;
         }
 
         /// <summary>

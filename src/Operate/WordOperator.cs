@@ -28,19 +28,8 @@ namespace PDFCore.Operate
                 foreach (var item in input.SourceFileList)
                 {
                     Document doc = PDFUtil.GetWordDocument(item.FilePath, item.Password);
-                    int[] pages = item.Pages;
-                    if (pages == null || pages.Length == 0)
-                    {
-                        pages = new int[doc.PageCount];
-                        for (int i = 0; i < pages.Length; i++)
-                            pages[i] = i + 1;
-                    }
-                    foreach (int page in pages)
-                    {
-                        destDoc = Append(destDoc, doc.ExtractPages(page - 1, 1));
-                        if (!SetProgress(page))
-                            return MethodResult.Abort;
-                    }
+                    if (!CopyPages(doc, PagesOrAll(item.Pages, doc.PageCount), ref destDoc))
+                        return MethodResult.Abort;
                 }
                 // Cancelling returns before this line, so a partial document is never saved.
                 destDoc.Save(input.DestPath);
@@ -64,12 +53,8 @@ namespace PDFCore.Operate
             {
                 Document doc = PDFUtil.GetWordDocument(input.SourcePath, input.Password);
                 Document destDoc = null;
-                foreach (int page in input.ExtractPages)
-                {
-                    destDoc = Append(destDoc, doc.ExtractPages(page - 1, 1));
-                    if (!SetProgress(page))
-                        return MethodResult.Abort;
-                }
+                if (!CopyPages(doc, input.ExtractPages, ref destDoc))
+                    return MethodResult.Abort;
                 destDoc.Save(input.DestPath);
                 return MethodResult.Success;
             }
@@ -82,14 +67,22 @@ namespace PDFCore.Operate
         }
 
         /// <summary>
-        /// The first page becomes the document; later pages are appended keeping their formatting.
+        /// The first page copied becomes destDoc; later pages are appended keeping their
+        /// formatting. Progress reports each source page number; false means the caller cancelled.
         /// </summary>
-        private Document Append(Document destDoc, Document page)
+        private bool CopyPages(Document doc, int[] pages, ref Document destDoc)
         {
-            if (destDoc == null)
-                return page;
-            destDoc.AppendDocument(page, ImportFormatMode.KeepSourceFormatting);
-            return destDoc;
+            foreach (int page in pages)
+            {
+                Document pageDoc = doc.ExtractPages(page - 1, 1);
+                if (destDoc == null)
+                    destDoc = pageDoc;
+                else
+                    destDoc.AppendDocument(pageDoc, ImportFormatMode.KeepSourceFormatting);
+                if (!SetProgress(page))
+                    return false;
+            }
+            return true;
         }
     }
 }

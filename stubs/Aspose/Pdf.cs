@@ -278,7 +278,7 @@ namespace Aspose.Pdf
             if (format == SaveFormat.Pdf)
                 Save(outputFileName);
             else if (format == SaveFormat.Pptx)
-                Office(Snapshot(false), outputFileName, "pptx", "impress_pdf_import");
+                Office(outputFileName, "pptx", "impress_pdf_import");
             else
                 new XDocument(new XElement("Document", PageTexts(Snapshot(false)).Select((text, i) =>
                     new XElement("Page", new XAttribute("number", i + 1), text)))).Save(outputFileName);
@@ -292,7 +292,7 @@ namespace Aspose.Pdf
         {
             if (options is DocSaveOptions doc)
             {
-                Office(Snapshot(false), outputFileName, doc.Format == DocSaveOptions.DocFormat.Doc ? "doc" : "docx", "writer_pdf_import");
+                Office(outputFileName, doc.Format == DocSaveOptions.DocFormat.Doc ? "doc" : "docx", "writer_pdf_import");
                 return;
             }
             IWorkbook book = Path.GetExtension(outputFileName).ToLower() == ".xls" ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
@@ -305,20 +305,11 @@ namespace Aspose.Pdf
                 book.Write(fs);
         }
 
-        static void Office(byte[] pdf, string outputFileName, string convertTo, string infilter)
+        /// <summary>The page count is read first: PDFsharp saves a document only once.</summary>
+        void Office(string outputFileName, string convertTo, string infilter)
         {
-            string dir = Tools.WorkDir();
-            try
-            {
-                string input = Path.Combine(dir, Path.GetFileNameWithoutExtension(outputFileName) + ".pdf");
-                File.WriteAllBytes(input, pdf);
-                string outDir = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;
-                File.Copy(Tools.Soffice(input, convertTo, outDir, infilter), outputFileName, true);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            int pageCount = Doc.PageCount;
+            File.WriteAllBytes(outputFileName, Tools.ImportPdf(Snapshot(false), pageCount, convertTo, infilter));
         }
 
         static List<string> PageTexts(byte[] pdf)

@@ -66,32 +66,29 @@ namespace Aspose
         /// Reads the OLE2 container: OOXML with EncryptionInfo, .doc with the FIB's fEncrypted
         /// flag, .xls with a FILEPASS record before the first EOF, .ppt with EncryptedSummary.
         /// </summary>
-        internal static bool IsEncrypted(string file)
+        internal static bool IsEncrypted(string file) => IsEncrypted(Tools.OleRoot(file));
+
+        static bool IsEncrypted(DirectoryNode root)
         {
-            var entries = Tools.OleEntries(file);
-            if (entries == null)
+            if (root == null)
                 return false;
-            if (entries.Contains("EncryptionInfo") || entries.Contains("EncryptedSummary"))
+            if (root.HasEntry("EncryptionInfo") || root.HasEntry("EncryptedSummary"))
                 return true;
-            using (var stream = File.OpenRead(file))
+            if (root.HasEntry("WordDocument"))
             {
-                var root = new POIFSFileSystem(stream).Root;
-                if (entries.Contains("WordDocument"))
+                var fib = root.CreateDocumentInputStream("WordDocument");
+                fib.Skip(0x0A);
+                return (fib.ReadUShort() & 0x0100) != 0;
+            }
+            if (root.HasEntry("Workbook"))
+            {
+                var records = root.CreateDocumentInputStream("Workbook");
+                while (records.Available() >= 4)
                 {
-                    var fib = root.CreateDocumentInputStream("WordDocument");
-                    fib.Skip(0x0A);
-                    return (fib.ReadUShort() & 0x0100) != 0;
-                }
-                if (entries.Contains("Workbook"))
-                {
-                    var records = root.CreateDocumentInputStream("Workbook");
-                    while (records.Available() >= 4)
-                    {
-                        int type = records.ReadUShort(), length = records.ReadUShort();
-                        if (type == 0x002F || type == 0x000A)
-                            return type == 0x002F;
-                        records.Skip(length);
-                    }
+                    int type = records.ReadUShort(), length = records.ReadUShort();
+                    if (type == 0x002F || type == 0x000A)
+                        return type == 0x002F;
+                    records.Skip(length);
                 }
             }
             return false;
@@ -104,30 +101,28 @@ namespace Aspose
         /// </summary>
         internal static string Readable(string file, string password, string dir)
         {
-            if (!IsEncrypted(file))
+            var root = Tools.OleRoot(file);
+            if (!IsEncrypted(root))
                 return file;
-            if (!Tools.IsEncryptedOoxml(file))
+            if (!root.HasEntry("EncryptionInfo"))
                 throw new NotSupportedException("LibreOffice cannot open the password-protected file " + Path.GetFileName(file));
-            using (var stream = File.OpenRead(file))
+            var fs = root.FileSystem;
+            var decryptor = new EncryptionInfo(fs).Decryptor;
+            if (!decryptor.VerifyPassword(password ?? ""))
+                throw new InvalidOperationException("The password of " + Path.GetFileName(file) + " is not correct.");
+            if (dir == null)
+                return file;
+            string copy = Path.Combine(dir, Path.GetFileName(file));
+            using (var data = decryptor.GetDataStream(fs))
+            using (var output = File.Create(copy))
             {
-                var fs = new POIFSFileSystem(stream);
-                var decryptor = new EncryptionInfo(fs).Decryptor;
-                if (!decryptor.VerifyPassword(password ?? ""))
-                    throw new InvalidOperationException("The password of " + Path.GetFileName(file) + " is not correct.");
-                if (dir == null)
-                    return file;
-                string copy = Path.Combine(dir, Path.GetFileName(file));
-                using (var data = decryptor.GetDataStream(fs))
-                using (var output = File.Create(copy))
-                {
-                    // NPOI's streams return -1 at their end, so Stream.CopyTo cannot be used.
-                    var buffer = new byte[65536];
-                    int n;
-                    while ((n = data.Read(buffer, 0, buffer.Length)) > 0)
-                        output.Write(buffer, 0, n);
-                }
-                return copy;
+                // NPOI's streams return -1 at their end, so Stream.CopyTo cannot be used.
+                var buffer = new byte[65536];
+                int n;
+                while ((n = data.Read(buffer, 0, buffer.Length)) > 0)
+                    output.Write(buffer, 0, n);
             }
+            return copy;
         }
     }
 
@@ -189,26 +184,7 @@ namespace Aspose
             }
             var ms = new MemoryStream();
             output.Save(ms, false);
-            if (ext == "pdf")
-                return ms.ToArray();
-
-            string dir = Tools.WorkDir(), file = Path.Combine(dir, "doc.pdf");
-            File.WriteAllBytes(file, ms.ToArray());
-            if (infilter == "writer_pdf_import")
-            {
-                // Writer anchors each imported page's frames to its page number but leaves one
-                // page of body text, so all would land on page 1: add a page break per page.
-                file = Tools.Soffice(file, "fodt", dir, infilter);
-                string xml = File.ReadAllText(file);
-                xml = xml.Replace("<office:automatic-styles>", "<office:automatic-styles><style:style style:name=\"PageBreak\" style:family=\"paragraph\"><style:paragraph-properties fo:break-before=\"page\"/></style:style>");
-                int end = xml.LastIndexOf("</office:text>");
-                xml = xml.Insert(end, string.Concat(Enumerable.Repeat("<text:p text:style-name=\"PageBreak\"/>", List.Count - 1)));
-                File.WriteAllText(file, xml);
-                infilter = null;
-            }
-            byte[] result = File.ReadAllBytes(Tools.Soffice(file, ext, dir, infilter));
-            Directory.Delete(dir, true);
-            return result;
+            return ext == "pdf" ? ms.ToArray() : Tools.ImportPdf(ms.ToArray(), List.Count, ext, infilter);
         }
     }
 }
