@@ -22,8 +22,6 @@ namespace Piper
 
             JObject parm = (JObject)jReq["parm"];
             string strParm = parm.ToString();
-            string sourceFile = parm.Value<string>("source_file");
-            string pwd = parm.Value<string>("pwd");
             var core = new PDFCore.PDFCore();
             ConvertProgress progress = SendProgress;
             string errorInfo = "unknown cmd";
@@ -59,25 +57,25 @@ namespace Piper
                     result = core.PDFAddWatermark(strParm, progress, out errorInfo);
                     break;
                 case Cmd.PDFEncrypt:
-                    result = core.PDFEncrypt(sourceFile, pwd, parm.Value<string>("new_pwd"), parm.Value<string>("dest_path"), out errorInfo);
+                    result = core.PDFEncrypt(parm.Value<string>("source_file"), parm.Value<string>("pwd"), parm.Value<string>("new_pwd"), parm.Value<string>("dest_path"), out errorInfo);
                     break;
                 case Cmd.PDFDecrypt:
-                    result = core.PDFDecrypt(sourceFile, pwd, parm.Value<string>("dest_path"), out errorInfo);
+                    result = core.PDFDecrypt(parm.Value<string>("source_file"), parm.Value<string>("pwd"), parm.Value<string>("dest_path"), out errorInfo);
                     break;
                 case Cmd.GetPageCount:
-                    result = core.GetPageCount(sourceFile, pwd, out errorInfo);
+                    result = core.GetPageCount(parm.Value<string>("source_file"), parm.Value<string>("pwd"), out errorInfo);
                     query = true;
                     break;
                 case Cmd.IsImagePDF:
-                    result = core.IsImagePDF(sourceFile, pwd, out errorInfo);
+                    result = core.IsImagePDF(parm.Value<string>("source_file"), parm.Value<string>("pwd"), out errorInfo);
                     query = true;
                     break;
                 case Cmd.IsEncrypted:
-                    result = core.IsEncrypted(sourceFile, out errorInfo);
+                    result = core.IsEncrypted(parm.Value<string>("source_file"), out errorInfo);
                     query = true;
                     break;
                 case Cmd.IsPwdCorrect:
-                    result = core.IsPwdCorrect(sourceFile, pwd, out errorInfo);
+                    result = core.IsPwdCorrect(parm.Value<string>("source_file"), parm.Value<string>("pwd"), out errorInfo);
                     query = true;
                     break;
             }

@@ -95,13 +95,17 @@ namespace Aspose
         }
 
         /// <summary>
-        /// The file as LibreOffice can open it. An encrypted OOXML file is checked against the
-        /// password (a wrong or missing one throws) and, given a folder, decrypted into it under
-        /// its own name; a password-protected .doc or .ppt throws.
+        /// The file as LibreOffice can open it. A file that is neither an OOXML package (a zip)
+        /// nor an OLE2 container throws, as LibreOffice would open it as a new blank document. An
+        /// encrypted OOXML file is checked against the password (a wrong or missing one throws)
+        /// and, given a folder, decrypted into it under its own name; a password-protected .doc or
+        /// .ppt throws.
         /// </summary>
         internal static string Readable(string file, string password, string dir)
         {
             var root = Tools.OleRoot(file);
+            if (root == null && !File.ReadAllBytes(file).Take(4).SequenceEqual(new byte[] { 0x50, 0x4B, 0x03, 0x04 }))
+                throw new InvalidDataException(Path.GetFileName(file) + " is neither an OOXML package nor an OLE2 compound file.");
             if (!IsEncrypted(root))
                 return file;
             if (!root.HasEntry("EncryptionInfo"))

@@ -98,6 +98,19 @@ namespace PDFCore.Tests
             Assert.Equal(2, core.GetPageCount(Fixtures.Data("enc.xlsx"), "secret", out error));
         }
 
+        // A missing source is left as an empty file (PDFUtil.IsFileWritable); it is no document.
+        [Fact]
+        public void MissingWordOrPptSourceFails()
+        {
+            string dir = Fixtures.Dir("missing");
+            var parm = new { source_file = Path.Combine(dir, "none.docx"), dest_path = Path.Combine(dir, "out.pdf"), start_page = 1, end_page = 1 };
+            Assert.Equal((int)MethodResult.Fail, core.Convert("Docx2PDF", Json(parm), Go, out string error));
+            Assert.Contains("none.docx", error);
+            var pick = new { source_file = Path.Combine(dir, "none.pptx"), dest_path = Path.Combine(dir, "out.pptx"), pages = new[] { 1 } };
+            Assert.Equal((int)MethodResult.Fail, Operate("PptExtractPages", pick, out error));
+            Assert.Contains("none.pptx", error);
+        }
+
         // The listed 0-based sheets, in that order, into a workbook of the destination's format.
         [Fact]
         public void ExcelExtractPages()

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using Piper;
 using System;
 using System.Diagnostics;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -21,12 +22,17 @@ namespace PDFCore.Tests
             string dir = Fixtures.Dir("piper");
             string pdf = Fixtures.TextPdf(Path.Combine(dir, "in.pdf"), "First page", "Second page", "Third page");
             string txt = Path.Combine(dir, "out", "out.txt");
+            // An image task's source_file is a list of pictures.
+            string images = Path.Combine(dir, "out", "images.pdf");
+            var pictures = new JArray(Fixtures.Picture(Path.Combine(dir, "a.png"), 300, 200, ImageFormat.Png), Fixtures.Picture(Path.Combine(dir, "b.jpg"), 200, 300, ImageFormat.Jpeg));
             var tasks = new JArray(
                 Task("GetPageCount", new JObject { ["source_file"] = pdf, ["pwd"] = "" }),
                 Task("PDF2Txt", new JObject { ["source_file"] = pdf, ["dest_path"] = txt, ["start_page"] = 1, ["end_page"] = 3 }),
                 // Xml2PDF is next to the Convert commands but Convert has no case for it.
                 Task("Xml2PDF", new JObject { ["source_file"] = pdf, ["dest_path"] = txt }),
-                Task("NoSuchCmd", new JObject()));
+                Task("NoSuchCmd", new JObject()),
+                Task("Png2PDF", new JObject { ["source_file"] = pictures, ["dest_path"] = images }),
+                Task("GetPageCount", new JObject { ["source_file"] = images }));
             string tasksFile = Path.Combine(dir, "tasks.json");
             File.WriteAllText(tasksFile, tasks.ToString());
 
@@ -66,7 +72,7 @@ namespace PDFCore.Tests
             Assert.Equal("client 7 connected", lines[0]);
             var messages = lines.Skip(1).Select(JObject.Parse).ToList();
             var notify = messages.Where(m => (string)m["cmd"] == "notify").ToDictionary(m => (int)m["task_id"]);
-            Assert.Equal(4, notify.Count);
+            Assert.Equal(6, notify.Count);
 
             Assert.Equal(0, (int)notify[1]["status"]);
             Assert.Equal(3, (int)notify[1]["result"]);
@@ -84,6 +90,11 @@ namespace PDFCore.Tests
                 Assert.Equal(1, (int)notify[id]["status"]);
                 Assert.Equal("unknown cmd", (string)notify[id]["info"]);
             }
+
+            Assert.Equal(0, (int)notify[5]["status"]);
+            Assert.Equal(0, (int)notify[5]["result"]);
+            Assert.Equal(0, (int)notify[6]["status"]);
+            Assert.Equal(2, (int)notify[6]["result"]);
         }
 
         static JObject Task(string cmd, JObject parm) => new JObject { ["cmd"] = cmd, ["parm"] = parm };
