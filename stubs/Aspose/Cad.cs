@@ -36,7 +36,7 @@ namespace Aspose.CAD
         public void Save(string filePath, ImageOptionsBase options)
         {
             var raster = options.VectorRasterizationOptions;
-            string rendered = Tools.Soffice(_file, "pdf", Tools.WorkDir());
+            string dir = Tools.WorkDir(), rendered = Tools.Soffice(_file, "pdf", dir);
             // LibreOffice draws it at its own size on a white A4 page: that white fill (the first
             // f*) becomes a no-op, and the drawing's clip rectangle (the next re) is what is placed.
             double[] r;
@@ -70,6 +70,7 @@ namespace Aspose.CAD
                 }
                 doc.Save(filePath);
             }
+            Directory.Delete(dir, true);
         }
 
         public void Dispose()

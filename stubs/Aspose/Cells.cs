@@ -121,8 +121,9 @@ namespace Aspose.Cells
         /// </summary>
         public Workbook(string file, LoadOptions loadOptions)
         {
-            var stream = new MemoryStream(File.ReadAllBytes(file));
-            book = OfficeFile.IsEncrypted(file) ? WorkbookFactory.Create(stream, loadOptions.Password, false) : WorkbookFactory.Create(stream);
+            byte[] bytes = File.ReadAllBytes(file);
+            var stream = new MemoryStream(bytes);
+            book = OfficeFile.IsEncrypted(Tools.OleRoot(bytes)) ? WorkbookFactory.Create(stream, loadOptions.Password, false) : WorkbookFactory.Create(stream);
         }
 
         public WorksheetCollection Worksheets => new WorksheetCollection(book);

@@ -66,9 +66,9 @@ namespace Aspose
         /// Reads the OLE2 container: OOXML with EncryptionInfo, .doc with the FIB's fEncrypted
         /// flag, .xls with a FILEPASS record before the first EOF, .ppt with EncryptedSummary.
         /// </summary>
-        internal static bool IsEncrypted(string file) => IsEncrypted(Tools.OleRoot(file));
+        internal static bool IsEncrypted(string file) => IsEncrypted(Tools.OleRoot(File.ReadAllBytes(file)));
 
-        static bool IsEncrypted(DirectoryNode root)
+        internal static bool IsEncrypted(DirectoryNode root)
         {
             if (root == null)
                 return false;
@@ -103,8 +103,9 @@ namespace Aspose
         /// </summary>
         internal static string Readable(string file, string password, string dir)
         {
-            var root = Tools.OleRoot(file);
-            if (root == null && !File.ReadAllBytes(file).Take(4).SequenceEqual(new byte[] { 0x50, 0x4B, 0x03, 0x04 }))
+            byte[] bytes = File.ReadAllBytes(file);
+            var root = Tools.OleRoot(bytes);
+            if (root == null && !bytes.Take(4).SequenceEqual(new byte[] { 0x50, 0x4B, 0x03, 0x04 }))
                 throw new InvalidDataException(Path.GetFileName(file) + " is neither an OOXML package nor an OLE2 compound file.");
             if (!IsEncrypted(root))
                 return file;
