@@ -49,13 +49,17 @@ namespace PDFCore
                 }
                 else if (fileType == JFileType.Excel)
                 {
-                    var doc = App.PDFUtil.GetWorkbook(sourceFile, pwd);
-                    pageCount = doc.Worksheets.Count;
+                    using (var doc = App.PDFUtil.GetWorkbook(sourceFile, pwd))
+                    {
+                        pageCount = doc.Worksheets.Count;
+                    }
                 }
                 else if (fileType == JFileType.Ppt)
                 {
-                    var doc = App.PDFUtil.GetPresentation(sourceFile, pwd);
-                    pageCount = doc.Slides.Count;
+                    using (var doc = App.PDFUtil.GetPresentation(sourceFile, pwd))
+                    {
+                        pageCount = doc.Slides.Count;
+                    }
                 }
                 else
                 {
@@ -117,8 +121,8 @@ namespace PDFCore
                 JFileType fileType = App.PDFUtil.GetFileType(sourceFile);
                 if (fileType == JFileType.PDF)
                 {
-                    // Opened without a password, so this only inspects the encryption flag rather
-                    // than unlocking the file.
+                    // Opened without a password: a file that needs one throws, one with only an
+                    // owner password opens and shows the flag.
                     using (var doc = new Aspose.Pdf.Document(sourceFile))
                     {
                         result = doc.IsEncrypted ? MethodResult.True : MethodResult.False;
@@ -137,11 +141,16 @@ namespace PDFCore
                     result = Aspose.Slides.PresentationFactory.Instance.GetPresentationInfo(sourceFile).IsEncrypted ? MethodResult.True : MethodResult.False;
                 }
             }
+            catch (Aspose.Pdf.InvalidPasswordException)
+            {
+                // Only a PDF that needs a password refuses to open without one.
+                result = MethodResult.True;
+            }
             catch (Exception ex)
             {
-                // Any exception while probing maps to Success, which is a third value distinct
-                // from True and False.
-                result = MethodResult.Success;
+                errorInfo = ex.Message;
+                App.JLog.WriteLog(ex.ToString());
+                result = MethodResult.Fail;
             }
             return (int)result;
         }
@@ -178,11 +187,15 @@ namespace PDFCore
                 }
                 else if (fileType == JFileType.Excel)
                 {
-                    var doc = new Aspose.Cells.Workbook(sourceFile, new Aspose.Cells.LoadOptions() { Password = pwd });
+                    using (var doc = new Aspose.Cells.Workbook(sourceFile, new Aspose.Cells.LoadOptions() { Password = pwd }))
+                    {
+                    }
                 }
                 else if (fileType == JFileType.Ppt)
                 {
-                    var doc = new Aspose.Slides.Presentation(sourceFile, new Aspose.Slides.LoadOptions() { Password = pwd });
+                    using (var doc = new Aspose.Slides.Presentation(sourceFile, new Aspose.Slides.LoadOptions() { Password = pwd }))
+                    {
+                    }
                 }
             }
             catch (Exception ex)
@@ -208,8 +221,7 @@ namespace PDFCore
                 errorInfo = string.Empty;
                 App.JCmdType cmd = (App.JCmdType)System.Enum.Parse(typeof(App.JCmdType), strCmd);
                 ConvertBase convertBase;
-                // A command with no matching case leaves result at Success and nothing is
-                // converted.
+                // A command with no matching case fails with "unknown cmd", as in Merge.
                 switch (cmd)
                 {
                     case App.JCmdType.PDF2Doc:
@@ -299,6 +311,10 @@ namespace PDFCore
                         // branches.
                         var imageToPDFInput = ImageToPDFTaskInput.Parse(parm);
                         result = convertBase.Process(cmd, imageToPDFInput, out errorInfo);
+                        break;
+                    default:
+                        errorInfo = "unknown cmd";
+                        result = MethodResult.Fail;
                         break;
                 }
                 App.JLog.WriteLog("convert complete");

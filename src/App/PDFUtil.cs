@@ -32,6 +32,7 @@ namespace PDFCore.App
 			var dic = new Dictionary<string, int>();
 			int imagedNum = 0;
 			int pageNum = 0;
+			using (doc)
 			foreach (Page page in doc.Pages)
 			{
 				string strText;
@@ -396,14 +397,11 @@ namespace PDFCore.App
 					if (fileInfo.Length < 104857600)
 					{
 
-						// Size is added to the name so a changed file with the same name gets a
-						// new copy; an existing copy is reused.
+						// Size is added to the name; the copy is made afresh each time, so another
+						// file of the same name and size never stands in for this one.
 						string newfilename = Path.GetFileNameWithoutExtension(path) + "_" + fileInfo.Length + fileInfo.Extension;
 						string newfilepath = tempDir + "\\" + newfilename;
-						if (!File.Exists(newfilepath))
-						{
-							fileInfo.CopyTo(newfilepath);
-						}
+						fileInfo.CopyTo(newfilepath, true);
 						destfilename = newfilepath;
 					}
 				}

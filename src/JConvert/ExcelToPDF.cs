@@ -48,11 +48,11 @@ namespace PDFCore.JConvert
 							{
 								input.StartPage = 1;
 							}
-							// The end page is capped at the worksheet count, not the PDF page
-							// count, so the bounds check below guards against fewer pages.
-							if (input.EndPage > workbook.Worksheets.Count)
+							// The end page is capped at the PDF page count, as a wide worksheet
+							// renders to more than one page.
+							if (input.EndPage > pdfDoc.Pages.Count)
 							{
-								input.EndPage = workbook.Worksheets.Count;
+								input.EndPage = pdfDoc.Pages.Count;
 							}
 							for (int i = input.StartPage; i <= input.EndPage; ++i)
 							{

@@ -59,8 +59,8 @@ namespace PDFCore.JConvert
 						pdfPage.PageInfo.Margin.Left = m;
 						pdfPage.PageInfo.Margin.Right = m;
 						pdfPage.PageInfo.Margin.Bottom = m;
-						// Fits the image inside the margins keeping its aspect ratio, along its
-						// longer side.
+						// Fits the image inside the margins keeping its aspect ratio, along the side
+						// that meets the margins first.
 						PageSize desimagSize = FixedImgPageSize(desPageSize.Width, desPageSize.Height,
 								orginimageSize.Width, orginimageSize.Height, m);
 						image.FixWidth = desimagSize.Width;
@@ -103,7 +103,7 @@ namespace PDFCore.JConvert
 		{
 			Double fiexedWidth = 0.0;
 			Double fiexedHeight = 0.0;
-			if (imgHeight >= imgWdith)
+			if (imgHeight / imgWdith >= (pageHeight - margin * 2) / (pageWidth - margin * 2))
 			{
 				fiexedHeight = pageHeight - margin * 2;
 				fiexedWidth = imgWdith / imgHeight * fiexedHeight;

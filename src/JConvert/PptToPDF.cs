@@ -28,35 +28,37 @@ namespace PDFCore.JConvert
 			var result = MethodResult.Success;
 			try
 			{
-				Aspose.Slides.Presentation ppt = PDFUtil.GetPresentation(input.SourceFile, input.Password);
-				Stream ms = new MemoryStream();
-				ppt.Save(ms, Aspose.Slides.Export.SaveFormat.Pdf);
-				using (var pptDoc = new Aspose.Pdf.Document(ms))
+				using (Aspose.Slides.Presentation ppt = PDFUtil.GetPresentation(input.SourceFile, input.Password))
 				{
-					using (var doc = new Aspose.Pdf.Document())
+					Stream ms = new MemoryStream();
+					ppt.Save(ms, Aspose.Slides.Export.SaveFormat.Pdf);
+					using (var pptDoc = new Aspose.Pdf.Document(ms))
 					{
-						// A start page of zero or below becomes the first slide; the adjusted
-						// range is written back into the input.
-						if (!(input.StartPage > 0))
+						using (var doc = new Aspose.Pdf.Document())
 						{
-							input.StartPage = 1;
-						}
-						// End page is capped at the slide count, which assumes one PDF page per
-						// slide.
-						if (input.EndPage > ppt.Slides.Count)
-						{
-							input.EndPage = ppt.Slides.Count;
-						}
-						for (int i = input.StartPage; i <= input.EndPage; ++i)
-						{
-							doc.Pages.Add(pptDoc.Pages[i]);
-							// A false return from progress stops the job before anything is saved.
-							if (!SetProgress(i))
+							// A start page of zero or below becomes the first slide; the adjusted
+							// range is written back into the input.
+							if (!(input.StartPage > 0))
 							{
-								return MethodResult.Abort;
+								input.StartPage = 1;
 							}
+							// End page is capped at the slide count, which assumes one PDF page per
+							// slide.
+							if (input.EndPage > ppt.Slides.Count)
+							{
+								input.EndPage = ppt.Slides.Count;
+							}
+							for (int i = input.StartPage; i <= input.EndPage; ++i)
+							{
+								doc.Pages.Add(pptDoc.Pages[i]);
+								// A false return from progress stops the job before anything is saved.
+								if (!SetProgress(i))
+								{
+									return MethodResult.Abort;
+								}
+							}
+							doc.Save(destFile);
 						}
-						doc.Save(destFile);
 					}
 				}
 			}

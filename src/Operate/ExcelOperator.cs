@@ -36,6 +36,9 @@ namespace PDFCore.Operate
             {
                 Workbook workbook = PDFUtil.GetWorkbook(input.SourcePath, input.Password);
                 Workbook destBook = new Workbook();
+                // A new workbook holds an empty default sheet; it goes, so its name is free and
+                // only the listed sheets are saved.
+                destBook.Worksheets.Clear();
                 for (int i = 0; i < input.ExtractPages.Length; i++)
                 {
                     Worksheet sheet = workbook.Worksheets[input.ExtractPages[i]];

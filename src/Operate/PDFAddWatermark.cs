@@ -51,26 +51,28 @@ namespace PDFCore.Operate
         /// </summary>
         protected ImageStamp CreateImageStamp(PDFAddWatermarkTaskInput input)
         {
-            Image img = Image.FromFile(input.WaterMarkPath);
-            Rotation[] rotation = { Rotation.None, 
-                                                Rotation.on90, 
-                                                Rotation.on180,
-                                                Rotation.on270};
-            // Rotate values 0-3 select 0, 90, 180 or 270 degrees. Any other value falls back to no
-            // rotation.
-            int rotationIndex = input.Rotate;
-            if (rotationIndex < 0 || rotationIndex >= rotation.Length)
-                rotationIndex = 0;
-            return new ImageStamp(input.WaterMarkPath)
+            using (Image img = Image.FromFile(input.WaterMarkPath))
             {
-                Background = false,
-                XIndent = input.X,
-                YIndent = input.Y,
-                Height = img.Height,
-                Width = img.Width,
-                Rotate = rotation[rotationIndex],
-                Opacity = input.Opacity
-            };
+                Rotation[] rotation = { Rotation.None, 
+                                                    Rotation.on90, 
+                                                    Rotation.on180,
+                                                    Rotation.on270};
+                // Rotate values 0-3 select 0, 90, 180 or 270 degrees. Any other value falls back to no
+                // rotation.
+                int rotationIndex = input.Rotate;
+                if (rotationIndex < 0 || rotationIndex >= rotation.Length)
+                    rotationIndex = 0;
+                return new ImageStamp(input.WaterMarkPath)
+                {
+                    Background = false,
+                    XIndent = input.X,
+                    YIndent = input.Y,
+                    Height = img.Height,
+                    Width = img.Width,
+                    Rotate = rotation[rotationIndex],
+                    Opacity = input.Opacity
+                };
+            }
         }
     }
 }

@@ -50,8 +50,7 @@ namespace PDFCore.PDF
                         fileList.Add(inputFilePath);
                         if (!SetProgress(i))
                         {
-                            // On abort the temporary page files already written are left in the
-                            // temp folder.
+                            // On abort the temporary page files go with the temp folder, below.
                             return MethodResult.Abort;
                         }
                     }
@@ -69,6 +68,11 @@ namespace PDFCore.PDF
                 errorInfo = ex.Message;
                 result = MethodResult.Fail;
                 App.JLog.WriteLog(ex.ToString());
+            }
+            finally
+            {
+                // The temp folder goes in every case; cleanup errors never change the result.
+                try { Directory.Delete(destFolder, true); } catch { }
             }
             return result;
         }

@@ -142,9 +142,9 @@ namespace PDFCore.PDF
                     if (input.Merge)
                     {//需要合并时
                         // Each big image holds as many full-height page slots as fit in 20000
-                        // pixels. Example: a maxHeight of 2829 gives 7 pages per image, so 20
-                        // pages give 3 images of 7, 7 and 6 pages.
-                        int pageCountInBigImg = 20000 / maxHeight;
+                        // pixels, and at least one. Example: a maxHeight of 2829 gives 7 pages per
+                        // image, so 20 pages give 3 images of 7, 7 and 6 pages; no page gives none.
+                        int pageCountInBigImg = Math.Max(1, 20000 / Math.Max(1, maxHeight));
                         int bigCount = fileList.Count / pageCountInBigImg;//大图数量
                         if (fileList.Count % pageCountInBigImg > 0)
                             bigCount++;
@@ -228,8 +228,8 @@ namespace PDFCore.PDF
         /// </summary>
         private string GetBigImgFileName(string destPath, int page)
         {
-            return string.Format("{0}/{1}_{2}{3}", System.IO.Path.GetDirectoryName(destPath),
-                System.IO.Path.GetFileNameWithoutExtension(destPath), page + 1, System.IO.Path.GetExtension(destPath));
+            return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(destPath), string.Format("{0}_{1}{2}",
+                System.IO.Path.GetFileNameWithoutExtension(destPath), page + 1, System.IO.Path.GetExtension(destPath)));
         }
 
         /// <summary>

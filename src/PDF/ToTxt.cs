@@ -37,10 +37,9 @@ namespace PDFCore.PDF
                                 input.StartPage = 1;
                             if (input.EndPage > document.Pages.Count)
                                 input.EndPage = document.Pages.Count;
-                            // The append flag means an existing file at DestPath is extended, not
-                            // replaced. Encoding.UTF8 writes a byte order mark only when the file
-                            // starts empty.
-                            using (StreamWriter writer = new StreamWriter(destFile, true, Encoding.UTF8))
+                            // An existing file at DestPath is replaced, not extended. Encoding.UTF8
+                            // writes a byte order mark at its start.
+                            using (StreamWriter writer = new StreamWriter(destFile, false, Encoding.UTF8))
                             {
                                 for (int i = input.StartPage; i <= input.EndPage; i++)
                                 {

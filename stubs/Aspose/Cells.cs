@@ -96,6 +96,12 @@ namespace Aspose.Cells
         public Worksheet this[int index] => new Worksheet(book.GetSheetAt(index));
         public Worksheet Add(string sheetName) => new Worksheet(book.CreateSheet(sheetName));
 
+        public void Clear()
+        {
+            while (book.NumberOfSheets > 0)
+                book.RemoveSheetAt(0);
+        }
+
         public Worksheet Insert(int index, SheetType type, string sheetName)
         {
             book.CreateSheet(sheetName);
@@ -111,8 +117,8 @@ namespace Aspose.Cells
     {
         readonly IWorkbook book;
 
-        /// <summary>Holds no sheets.</summary>
-        public Workbook() { book = new XSSFWorkbook(); }
+        /// <summary>Holds one empty sheet, Sheet1, as the library's does.</summary>
+        public Workbook() { book = new XSSFWorkbook(); book.CreateSheet("Sheet1"); }
         public Workbook(string file) : this(file, new LoadOptions()) { }
 
         /// <summary>

@@ -27,6 +27,11 @@ namespace Aspose.Pdf
     public enum VerticalAlignment { None, Top, Center, Bottom }
     public enum HorizontalAlignment { None, Left, Center, Right }
 
+    public class InvalidPasswordException : Exception
+    {
+        public InvalidPasswordException(string message) : base(message) { }
+    }
+
     /// <summary>
     /// A PDF held twice: the plain (decrypted) bytes as opened, which PdfPig reads, pdftoppm
     /// renders and other documents import pages from; and a PDFsharp document in Modify mode,
@@ -40,7 +45,6 @@ namespace Aspose.Pdf
         PS.PdfDocument import;
         Pig.PdfDocument pig;
         string workDir;
-        readonly bool locked;
         readonly PageCollection pages;
         // The encryption Save applies: an encrypted file keeps the password it was opened with
         // (as user and owner password) unless Encrypt or Decrypt changes it.
@@ -61,22 +65,14 @@ namespace Aspose.Pdf
 
         public Document(Stream stream) : this(ReadAll(stream), null) { }
 
-        /// <summary>
-        /// Without a password, a file that needs one opens locked: IsEncrypted is true and its
-        /// pages throw.
-        /// </summary>
+        /// <summary>A file that needs a password throws InvalidPasswordException without it.</summary>
         Document(byte[] raw, string password)
         {
             pages = new PageCollection(this);
             Permissions = AllPermissions;
             var source = PdfReader.Open(new MemoryStream(raw), password, PdfDocumentOpenMode.Import, args => args.Abort = true);
             if (source == null)
-            {
-                if (!string.IsNullOrEmpty(password))
-                    throw new InvalidOperationException("The password is incorrect.");
-                locked = IsEncrypted = true;
-                return;
-            }
+                throw new InvalidPasswordException(string.IsNullOrEmpty(password) ? "The document is encrypted: a password is required to open it." : "The password is incorrect.");
             var security = source.SecurityHandler.Elements;
             if (security.ContainsKey("/Filter"))
             {
@@ -111,12 +107,10 @@ namespace Aspose.Pdf
             return ms.ToArray();
         }
 
-        public PageCollection Pages => locked ? throw PasswordRequired() : pages;
+        public PageCollection Pages => pages;
         public bool IsEncrypted { get; }
         /// <summary>The source's permissions, all of them for a file that is not encrypted.</summary>
         public Permissions Permissions { get; }
-
-        static Exception PasswordRequired() => new InvalidOperationException("The document is encrypted: a password is required to open it.");
 
         /// <summary>Always AES-128, the algorithm the callers ask for.</summary>
         public void Encrypt(string userPassword, string ownerPassword, Permissions permissions, CryptoAlgorithm cryptoAlgorithm)
@@ -243,8 +237,6 @@ namespace Aspose.Pdf
         /// <summary>The file as it stands; encrypted as set when encrypt is true.</summary>
         byte[] Snapshot(bool encrypt)
         {
-            if (locked)
-                throw PasswordRequired();
             LayOut();
             if (encrypt && ownerPassword != null)
             {

@@ -33,7 +33,7 @@ namespace Aspose.Slides
         public void RemoveAt(int index) => pages.List.RemoveAt(index);
     }
 
-    public class Presentation
+    public class Presentation : System.IDisposable
     {
         readonly RenderedPages pages;
 
@@ -63,6 +63,9 @@ namespace Aspose.Slides
         public void Save(string fileName, Export.SaveFormat format) => File.WriteAllBytes(fileName, Export(format));
 
         byte[] Export(Export.SaveFormat format) => pages.Export(format.ToString().ToLower(), "impress_pdf_import");
+
+        /// <summary>The rendered pages are managed memory: nothing else to release.</summary>
+        public void Dispose() { }
     }
 
     public interface IPresentationInfo

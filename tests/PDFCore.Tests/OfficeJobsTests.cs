@@ -63,6 +63,18 @@ namespace PDFCore.Tests
         {
             ToPdf("Xls2PDF", "two.xls", null, 0, 99, "SheetOne", "SheetTwo");
             ToPdf("Xlsx2PDF", "enc.xlsx", "secret", 2, 2, "SheetTwo");
+            // A sheet too wide for one page gives several, all kept.
+            string wide = Path.Combine(Fixtures.Dir("wide"), "wide.xlsx");
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var row = book.CreateSheet("Wide").CreateRow(0);
+            for (int i = 0; i < 40; i++)
+                row.CreateCell(i).SetCellValue("Column" + i + "Text");
+            using (var stream = File.Create(wide))
+                book.Write(stream);
+            string dest = Path.ChangeExtension(wide, ".pdf");
+            Assert.Equal((int)MethodResult.Success, core.Convert("Xlsx2PDF", Json(new { source_file = wide, dest_path = dest, start_page = 1, end_page = 99 }), Go, out string error));
+            using (var doc = PdfDocument.Open(dest))
+                Assert.Contains("Column39Text", doc.GetPages().Last().Text);
         }
 
         [Fact]

@@ -38,12 +38,17 @@ namespace PDFCore.Tests
             string error;
 
             Assert.Equal((int)MethodResult.Success, core.PDFEncrypt(text, null, "secret", enc, out error));
+            Assert.Equal((int)MethodResult.Fail, core.IsPwdCorrect(enc, text, out error));
             Assert.Equal(3, core.GetPageCount(text, null, out error));
             Assert.Equal(3, core.GetPageCount(enc, "secret", out error));
             Assert.Equal(-1, core.GetPageCount(enc, "", out error));
             Assert.NotEmpty(error);
             Assert.Equal((int)MethodResult.False, core.IsEncrypted(text, out error));
             Assert.Equal((int)MethodResult.True, core.IsEncrypted(enc, out error));
+            // A file that is no PDF fails, with the reason.
+            File.WriteAllText(dec, "no pdf");
+            Assert.Equal((int)MethodResult.Fail, core.IsEncrypted(dec, out error));
+            Assert.NotEmpty(error);
             Assert.Equal((int)MethodResult.Success, core.IsPwdCorrect(enc, "secret", out error));
             Assert.Equal((int)MethodResult.Fail, core.IsPwdCorrect(enc, "wrong", out error));
             Assert.Equal((int)MethodResult.Success, core.IsPwdCorrect(text, "any", out error));
@@ -66,8 +71,9 @@ namespace PDFCore.Tests
             string text = Fixtures.TextPdf(Path.Combine(dir, "text.pdf"), Texts);
             string txt = Path.Combine(dir, "out", "text.txt"), xml = Path.Combine(dir, "out", "text.xml");
 
-            // start 0 and end 99 are clamped to the document's pages.
-            Convert("PDF2Txt", new { source_file = text, dest_path = txt, start_page = 0, end_page = 99 });
+            // start 0 and end 99 are clamped to the document's pages; a second run replaces the file.
+            for (int run = 0; run < 2; run++)
+                Convert("PDF2Txt", new { source_file = text, dest_path = txt, start_page = 0, end_page = 99 });
             string[] lines = File.ReadAllLines(txt).Where(l => l.Trim() != "").ToArray();
             Assert.Equal(new[] { "Alpha first line", "Alpha second line", "Bravo page two", "Charlie page three" }, lines.Select(l => l.Trim()));
 
@@ -176,6 +182,11 @@ namespace PDFCore.Tests
                 Assert.Equal(535, box.Height, 0);
                 Assert.Equal(421, box.Centroid.X, 0);
             }
+            // A square image on A4 portrait fits the page's width.
+            string square = Fixtures.Picture(Path.Combine(dir, "d.png"), 300, 300, ImageFormat.Png);
+            Convert("Png2PDF", new { source_file = new[] { square }, dest_path = own, page_size = 4 });
+            using (var pdf = PdfDocument.Open(own))
+                Assert.Equal(595, pdf.GetPage(1).GetImages().Single().BoundingBox.Width, 0);
             // Page size 0 keeps each image's own size, one point a pixel.
             Convert("Png2PDF", new { source_file = new[] { png }, dest_path = own });
             Convert("Bmp2PDF", new { source_file = new[] { bmp }, dest_path = own });
