@@ -32,7 +32,7 @@ namespace PDFCore.JConvert
 			var result = MethodResult.Success;
 			// Counts images for progress and is written to the log on failure to show which image
 			// failed.
-			int s = 1;
+			int imageIndex = 1;
 			try
 			{
 				using (var doc = new Aspose.Pdf.Document())
@@ -43,36 +43,36 @@ namespace PDFCore.JConvert
 						image.File = file;
 						Aspose.Pdf.Page pdfPage = doc.Pages.Add();
 						pdfPage.Paragraphs.Add(image);
-						PageSize orginimageSize = GetImageOrginPageSize(file);
-						PageSize desPageSize = GetPageSize(input.PageSize, orginimageSize);
+						PageSize originImageSize = GetImageOriginPageSize(file);
+						PageSize destPageSize = GetPageSize(input.PageSize, originImageSize);
 						// Orientation swap applies only to a fixed paper size; with page size 0
 						// the page keeps the image's own size.
 						if (input.PageSize > 0 && input.PageDirection == 1)
 						{
-							desPageSize = new PageSize(desPageSize.Height, desPageSize.Width);
+							destPageSize = new PageSize(destPageSize.Height, destPageSize.Width);
 							image.VerticalAlignment = VerticalAlignment.Center;
 							image.HorizontalAlignment = HorizontalAlignment.Center;
 						}
-						double m = GetMmargin(input.PageMargin);
-						pdfPage.SetPageSize(desPageSize.Width, desPageSize.Height);
-						pdfPage.PageInfo.Margin.Top = m;
-						pdfPage.PageInfo.Margin.Left = m;
-						pdfPage.PageInfo.Margin.Right = m;
-						pdfPage.PageInfo.Margin.Bottom = m;
+						double margin = GetMargin(input.PageMargin);
+						pdfPage.SetPageSize(destPageSize.Width, destPageSize.Height);
+						pdfPage.PageInfo.Margin.Top = margin;
+						pdfPage.PageInfo.Margin.Left = margin;
+						pdfPage.PageInfo.Margin.Right = margin;
+						pdfPage.PageInfo.Margin.Bottom = margin;
 						// Fits the image inside the margins keeping its aspect ratio, along the side
 						// that meets the margins first.
-						PageSize desimagSize = FixedImgPageSize(desPageSize.Width, desPageSize.Height,
-								orginimageSize.Width, orginimageSize.Height, m);
-						image.FixWidth = desimagSize.Width;
-						image.FixHeight = desimagSize.Height;
+						PageSize destImageSize = FixedImgPageSize(destPageSize.Width, destPageSize.Height,
+								originImageSize.Width, originImageSize.Height, margin);
+						image.FixWidth = destImageSize.Width;
+						image.FixHeight = destImageSize.Height;
 						// Pushes the image down to centre it vertically; clamped at zero when the
 						// image is taller than the space left.
-						image.Margin.Top = (desPageSize.Height / 2 - m - image.FixHeight / 2);
+						image.Margin.Top = (destPageSize.Height / 2 - margin - image.FixHeight / 2);
 						if (image.Margin.Top < 0)
 						{
 							image.Margin.Top = 0;
 						}
-						if (!SetProgress(s++))
+						if (!SetProgress(imageIndex++))
 						{
 							return MethodResult.Abort;
 						}
@@ -90,7 +90,7 @@ namespace PDFCore.JConvert
 			catch (Exception exp)
 			{
 				errorInfo = exp.Message;
-				JLog.WriteLog(exp.ToString() + "index:" + s.ToString());
+				JLog.WriteLog(exp.ToString() + "index:" + imageIndex.ToString());
 				result = MethodResult.Fail;
 			}
 			return result;
@@ -99,28 +99,28 @@ namespace PDFCore.JConvert
 		/// <summary>
 		/// Example: page 595x842, margin 30, image 1000x500 gives width 535 and height 267.5.
 		/// </summary>
-		private static PageSize FixedImgPageSize(double pageWidth, double pageHeight, double imgWdith, double imgHeight, double margin)
+		private static PageSize FixedImgPageSize(double pageWidth, double pageHeight, double imgWidth, double imgHeight, double margin)
 		{
-			Double fiexedWidth = 0.0;
-			Double fiexedHeight = 0.0;
-			if (imgHeight / imgWdith >= (pageHeight - margin * 2) / (pageWidth - margin * 2))
+			Double fixedWidth = 0.0;
+			Double fixedHeight = 0.0;
+			if (imgHeight / imgWidth >= (pageHeight - margin * 2) / (pageWidth - margin * 2))
 			{
-				fiexedHeight = pageHeight - margin * 2;
-				fiexedWidth = imgWdith / imgHeight * fiexedHeight;
+				fixedHeight = pageHeight - margin * 2;
+				fixedWidth = imgWidth / imgHeight * fixedHeight;
 			}
 			else
 			{
-				fiexedWidth = pageWidth - margin * 2;
-				fiexedHeight = imgHeight / imgWdith * fiexedWidth;
+				fixedWidth = pageWidth - margin * 2;
+				fixedHeight = imgHeight / imgWidth * fixedWidth;
 			}
 
-			return new PageSize((float)fiexedWidth, (float)fiexedHeight);
+			return new PageSize((float)fixedWidth, (float)fixedHeight);
 		}
 		/// <summary>
 		/// Pixel dimensions are used directly as page points, so with no paper size a 1000x500
 		/// image gives a 1000x500 point page.
 		/// </summary>
-		private static PageSize GetImageOrginPageSize(string file)
+		private static PageSize GetImageOriginPageSize(string file)
 		{
 			using (var img = System.Drawing.Image.FromFile(file))
 			{
@@ -137,10 +137,8 @@ namespace PDFCore.JConvert
 			Stream stream = new MemoryStream(buff);
 			stream.Read(buff, 0, buff.Length);
 			stream.Seek(0, SeekOrigin.Begin);
-			MemoryStream ms = null;
 			try
 			{
-				ms = new MemoryStream(buff);
 				return new Bitmap(new Bitmap(stream));
 			}
 			catch (ArgumentNullException exp)
@@ -161,7 +159,7 @@ namespace PDFCore.JConvert
 		/// <summary>
 		/// Any value not matching a paper size, including 0, keeps the image's own size.
 		/// </summary>
-		private static PageSize GetPageSize(int pageSizeType, PageSize orginPageSize)
+		private static PageSize GetPageSize(int pageSizeType, PageSize originPageSize)
 		{
 			switch (pageSizeType)
 			{
@@ -196,13 +194,13 @@ namespace PDFCore.JConvert
 					}
 
 				default:
-					return orginPageSize;
+					return originPageSize;
 			}
 		}
 		/// <summary>
 		/// Margin in points for all four sides; unknown values mean no margin.
 		/// </summary>
-		private static double GetMmargin(int marginType)
+		private static double GetMargin(int marginType)
 		{
 			switch (marginType)
 			{
