@@ -285,23 +285,23 @@ namespace PDFCore
                     case App.JCmdType.Doc2PDF:
                     case App.JCmdType.Docx2PDF:
                         convertBase = new WordToPDF(process, sourcePtr);
-                        var toImageInput2 = TaskInput.Parse(parm);
-                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(toImageInput2.DestPath));
-                        result = convertBase.Process(cmd, toImageInput2, out errorInfo);
+                        var wordToPDFInput = TaskInput.Parse(parm);
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(wordToPDFInput.DestPath));
+                        result = convertBase.Process(cmd, wordToPDFInput, out errorInfo);
                         break;
                     case App.JCmdType.Ppt2PDF:
                     case App.JCmdType.Pptx2PDF:
                         convertBase = new PptToPDF(process, sourcePtr);
-                        var toPdfInput = TaskInput.Parse(parm);
-                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(toPdfInput.DestPath));
-                        result = convertBase.Process(cmd, toPdfInput, out errorInfo);
+                        var pptToPDFInput = TaskInput.Parse(parm);
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pptToPDFInput.DestPath));
+                        result = convertBase.Process(cmd, pptToPDFInput, out errorInfo);
                         break;
                     case App.JCmdType.Xlsx2PDF:
                     case App.JCmdType.Xls2PDF:
                         convertBase = new ExcelToPDF(process, sourcePtr);
-                        var toImageInput4 = TaskInput.Parse(parm);
-                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(toImageInput4.DestPath));
-                        result = convertBase.Process(cmd, toImageInput4, out errorInfo);
+                        var excelToPDFInput = TaskInput.Parse(parm);
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(excelToPDFInput.DestPath));
+                        result = convertBase.Process(cmd, excelToPDFInput, out errorInfo);
                         break;
                     case App.JCmdType.Jpg2PDF:
                     case App.JCmdType.Png2PDF:
@@ -337,7 +337,7 @@ namespace PDFCore
         public int Merge(string strCmd, string parm, ConvertProgress process, out string errorInfo)
         {
             errorInfo = string.Empty;
-            int ConvertPtr = 0;
+            int sourcePtr = 0;
             MethodResult result = MethodResult.Success;
             try
             {
@@ -350,13 +350,13 @@ namespace PDFCore
                 switch (cmd)
                 {
                     case App.JCmdType.PDFMerge:
-                        operateBase = new PDFOperator(process, ConvertPtr);
+                        operateBase = new PDFOperator(process, sourcePtr);
                         break;
                     case App.JCmdType.WordMerge:
-                        operateBase = new WordOperator(process, ConvertPtr);
+                        operateBase = new WordOperator(process, sourcePtr);
                         break;
                     case App.JCmdType.PPTMerge:
-                        operateBase = new PptOperator(process, ConvertPtr);
+                        operateBase = new PptOperator(process, sourcePtr);
                         break;
                 }
 

@@ -26,9 +26,9 @@ namespace PDFCore.JConvert
 			var result = MethodResult.Success;
 			try
 			{
-				var word_doc = PDFUtil.GetWordDocument(input.SourceFile, input.Password);
+				var wordDoc = PDFUtil.GetWordDocument(input.SourceFile, input.Password);
 				Stream ms = new MemoryStream();
-				word_doc.Save(ms, Aspose.Words.SaveFormat.Pdf);
+				wordDoc.Save(ms, Aspose.Words.SaveFormat.Pdf);
 				using (var pdfDoc = new Aspose.Pdf.Document(ms))
 				{
 					using (var doc = new Aspose.Pdf.Document())
@@ -41,9 +41,9 @@ namespace PDFCore.JConvert
 						}
 						// End page is capped at the Word layout page count, which is expected to
 						// match the rendered PDF's page count.
-						if (input.EndPage > word_doc.PageCount)
+						if (input.EndPage > wordDoc.PageCount)
 						{
-							input.EndPage = word_doc.PageCount;
+							input.EndPage = wordDoc.PageCount;
 						}
 						for (int i = input.StartPage; i <= input.EndPage; ++i)
 						{

@@ -52,7 +52,7 @@ namespace PDFCore.PDF
             string ext = PDFUtil.GetExtByCmdType(cmd);
             // This and the extension lookup run before the try, so an unsupported command throws
             // to the caller instead of returning Fail.
-            ImageFormat imageFormat = GetFromatByCmdType(cmd);
+            ImageFormat imageFormat = GetFormatByCmdType(cmd);
             string fileName = Path.GetFileNameWithoutExtension(input.SourceFile);
             MethodResult result = MethodResult.Success;
             List<string> fileList = new List<string>();
@@ -152,12 +152,12 @@ namespace PDFCore.PDF
                         JLog.WriteLog(string.Format("宽，高：{0},{1}", maxWidth, totalHeight));
                         for (int j = 0; j < bigCount; j++)
                         {
-                            string destPath_ = input.DestPath;
+                            string bigImagePath = input.DestPath;
                             // A single big image is saved to DestPath unchanged. With several,
                             // names become "<name>_1<ext>", "<name>_2<ext>" and so on.
                             if (bigCount > 1)
                             {
-                                destPath_ = GetBigImgFileName(input.DestPath, j);
+                                bigImagePath = GetBigImgFileName(input.DestPath, j);
                             }
                             int tempPageCount = pageCountInBigImg;//大图包含小图的数量
                             if (fileList.Count - index < pageCountInBigImg)
@@ -191,7 +191,7 @@ namespace PDFCore.PDF
                                         break;
                                 }
                                 graphics.Dispose();
-                                bigImg.Save(destPath_, imageFormat);
+                                bigImg.Save(bigImagePath, imageFormat);
                             }
                         }
                     }
@@ -212,8 +212,8 @@ namespace PDFCore.PDF
                     // Cleanup errors are ignored so they never change the result.
                     if (input.Merge)
                     {
-                        foreach (string fileName_ in fileList)
-                            File.Delete(fileName_);
+                        foreach (string pageFile in fileList)
+                            File.Delete(pageFile);
                         Directory.Delete(destDir);
                     }
                 }
@@ -235,7 +235,7 @@ namespace PDFCore.PDF
         /// <summary>
         /// 获取Image格式
         /// </summary>
-        private static ImageFormat GetFromatByCmdType(JCmdType cmd)
+        private static ImageFormat GetFormatByCmdType(JCmdType cmd)
         {
             switch (cmd)
             {

@@ -20,7 +20,7 @@ namespace Piper
         /// other value on failure.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("jkpipe.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
-        static extern int ConnectChannel(StringBuilder strName, int cliendID);
+        static extern int ConnectChannel(StringBuilder strName, int clientID);
 
         [System.Runtime.InteropServices.DllImport("jkpipe.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
         static extern void CloseChannel();
