@@ -7,8 +7,8 @@ using Aspose.Pdf.Text;
 using PDFCore.Entity;
 using WordsDoc = Aspose.Words.Document;
 
-using CellsWorkBook = Aspose.Cells.Workbook;
-using SlideShow = Aspose.Slides.Presentation;
+using Workbook = Aspose.Cells.Workbook;
+using Presentation = Aspose.Slides.Presentation;
 
 namespace PDFCore.App
 {
@@ -284,7 +284,7 @@ namespace PDFCore.App
 		/// Files that cannot be opened for writing, for example locked by another program, are
 		/// loaded from a temp copy.
 		/// </summary>
-		internal static CellsWorkBook GetWorkbook(string path, string password)
+		internal static Workbook GetWorkbook(string path, string password)
 		{
 			string destPath = path;
 			if (!IsFileWritable(destPath))
@@ -293,17 +293,17 @@ namespace PDFCore.App
 			}
 			if (string.IsNullOrEmpty(password))
 			{
-				return new CellsWorkBook(destPath);
+				return new Workbook(destPath);
 			}
 			else
 			{
-				return new CellsWorkBook(destPath, new Aspose.Cells.LoadOptions()
+				return new Workbook(destPath, new Aspose.Cells.LoadOptions()
 				{
 					Password = password
 				});
 			}
 		}
-		internal static SlideShow GetPresentation(string path, string password)
+		internal static Presentation GetPresentation(string path, string password)
 		{
 			string destPath = path;
 			if (!IsFileWritable(destPath))
@@ -312,11 +312,11 @@ namespace PDFCore.App
 			}
 			if (string.IsNullOrEmpty(password))
 			{
-				return new SlideShow(destPath);
+				return new Presentation(destPath);
 			}
 			else
 			{
-				return new SlideShow(destPath, new Aspose.Slides.LoadOptions()
+				return new Presentation(destPath, new Aspose.Slides.LoadOptions()
 				{
 					Password = password
 				});
