@@ -18,10 +18,7 @@ namespace PDFCore.PDF
         {
             var input = (Entity.TaskInput)iInput;
             errorInfo = string.Empty;
-            string destFile = input.DestPath;
             Entity.MethodResult result = Entity.MethodResult.Success;
-
-            var saveOption = new Aspose.CAD.ImageOptions.PdfOptions();
             try
             {
                 using (var doc = App.PDFUtil.GetPDFDocument(input.SourceFile, input.Password))

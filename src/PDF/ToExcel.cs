@@ -21,7 +21,6 @@ namespace PDFCore.PDF
         {
             var input = (TaskInput)iInput;
             errorInfo = string.Empty;
-            string destFile = input.DestPath;
             var result = MethodResult.Success;
             string destFolder = GetTempDirectory(input.SourceFile);
 

@@ -31,32 +31,29 @@ namespace PDFCore.PDF
             {
                 using (Document document = PDFUtil.GetPDFDocument(input.SourceFile, input.Password))
                 {
-                        using (Document temp = new Document())
+                    if (input.StartPage <= 0)
+                        input.StartPage = 1;
+                    if (input.EndPage > document.Pages.Count)
+                        input.EndPage = document.Pages.Count;
+                    // An existing file at DestPath is replaced, not extended. Encoding.UTF8
+                    // writes a byte order mark at its start.
+                    using (StreamWriter writer = new StreamWriter(destFile, false, Encoding.UTF8))
+                    {
+                        for (int i = input.StartPage; i <= input.EndPage; i++)
                         {
-                            if (input.StartPage <= 0)
-                                input.StartPage = 1;
-                            if (input.EndPage > document.Pages.Count)
-                                input.EndPage = document.Pages.Count;
-                            // An existing file at DestPath is replaced, not extended. Encoding.UTF8
-                            // writes a byte order mark at its start.
-                            using (StreamWriter writer = new StreamWriter(destFile, false, Encoding.UTF8))
-                            {
-                                for (int i = input.StartPage; i <= input.EndPage; i++)
-                                {
-                                    // A new absorber for each page keeps each written block
-                                    // limited to that page's text.
-                                    TextAbsorber absorber = new TextAbsorber();
-                                    document.Pages[i].Accept(absorber);
-                                    string text = absorber.Text;
-                                    writer.WriteLine(text);
-                                    // On cancel, the pages already written stay in the file,
-                                    // because disposing the writer flushes them.
-                                    if (!SetProgress(i))
-                                        return MethodResult.Abort;
-                                }
-                                writer.Flush();
-                            }
+                            // A new absorber for each page keeps each written block
+                            // limited to that page's text.
+                            TextAbsorber absorber = new TextAbsorber();
+                            document.Pages[i].Accept(absorber);
+                            string text = absorber.Text;
+                            writer.WriteLine(text);
+                            // On cancel, the pages already written stay in the file,
+                            // because disposing the writer flushes them.
+                            if (!SetProgress(i))
+                                return MethodResult.Abort;
                         }
+                        writer.Flush();
+                    }
                     document.FreeMemory();
                 }
             }

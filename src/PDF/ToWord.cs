@@ -29,7 +29,6 @@ namespace PDFCore.PDF
             JLog.WriteLog("enter ToWord Process ");
             
             errorInfo = string.Empty;
-            string destFile = input.DestPath;
             MethodResult result = MethodResult.Success;
             DocSaveOptions docSaveOption = new DocSaveOptions();
             // DOCX is the default and PDF2Doc switches to DOC. Textbox recognition mode applies to
